@@ -9,7 +9,6 @@ namespace BrukerFolderReaderClient
     using System.Windows.Forms;
     using System.Xml.Linq;
     using WcfRawDataReaderClient;
-    using Properties = BrukerFolderReaderClient.Properties;
 
     /// <summary>
     /// Shared import logic for both product lines; subclasses choose which settings keys hold the
