@@ -14,19 +14,15 @@ namespace HostExample
         public static void Main(string[] args)
         {
             var metabolomics = args.Length > 0 && args[0] == "metabolomics";
-            var contract = metabolomics
-                               ? "Nonlinear.Rothbury.Metabolomics.MsDataImportCreateJobMethod"
-                               : "Nonlinear.Rothbury.Lcms.MsDataImportCreateJobMethod";
+            var contract = "Nonlinear.Rothbury." + (metabolomics ? "Metabolomics" : "Lcms") + ".MsDataImportCreateJobMethod";
             var catalog = new AssemblyCatalog(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BrukerFolderReaderClient.dll"));
             var export = new CompositionContainer(catalog).GetExports<object, IDictionary<string, object>>(contract).Single();
             Console.WriteLine("{0} ({1})", export.Metadata["Name"], export.Metadata["MethodIdentifier"]);
 
             var reader = (IGenericDataReader)export.Value;
-            var imports = metabolomics ? ((IMetabolomicsDataReader)reader).OpenFiles(null) : ((ILcmsDataReader)reader).OpenFiles(null);
-            var imported = 0;
+            var imports = (metabolomics ? ((IMetabolomicsDataReader)reader).OpenFiles(null) : ((ILcmsDataReader)reader).OpenFiles(null)).ToList();
             foreach (var import in imports)
             {
-                imported++;
                 var sample = (string)import[ImportExportHelper.FileNameKey];
                 Console.WriteLine("Import {0}", import[ImportExportHelper.ImportNameKey]);
                 using (var scans = reader.CreateReader(sample, (byte[])import[ImportExportHelper.ParametersKey]))
@@ -53,7 +49,7 @@ namespace HostExample
                 }
             }
 
-            if (imported == 0)
+            if (imports.Count == 0)
             {
                 Console.WriteLine("Nothing was imported.");
             }

@@ -2,17 +2,9 @@ namespace BrukerFolderReaderClient.Properties
 {
     using System.Configuration;
 
-    /// <summary>
-    /// The user's saved choices; the "Met" settings belong to the metabolomics product line.
-    /// </summary>
     public sealed class Settings : ApplicationSettingsBase
     {
-        private static readonly Settings defaultInstance = (Settings)Synchronized(new Settings());
-
-        public static Settings Default
-        {
-            get { return defaultInstance; }
-        }
+        public static Settings Default { get; } = (Settings)Synchronized(new Settings());
 
         [UserScopedSetting, DefaultSettingValue("")]
         public string StartingFolder

@@ -35,13 +35,8 @@ namespace BrukerFolderReaderService
             foreach (var line in File.ReadLines(args[0]).Where(l => l.Trim().Length > 0))
             {
                 var fields = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-                var peaks = fields.Skip(2)
-                                  .Select(p => p.Split(':').Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray())
-                                  .ToList();
-                var factor = calibrate
-                                 ? LockMassFactor(peaks, calibrationMz1, mzWindow, intensityCutoff)
-                                   ?? LockMassFactor(peaks, calibrationMz2, mzWindow, intensityCutoff)
-                                 : null;
+                var peaks = fields.Skip(2).Select(p => p.Split(':').Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray()).ToList();
+                var factor = calibrate ? LockMassFactor(peaks, calibrationMz1, mzWindow, intensityCutoff) ?? LockMassFactor(peaks, calibrationMz2, mzWindow, intensityCutoff) : null;
                 if (factor.HasValue)
                 {
                     corrected++;
@@ -50,17 +45,18 @@ namespace BrukerFolderReaderService
                 scans.Add(fields[0] + " " + fields[1] + string.Concat(peaks.Select(p => string.Format(CultureInfo.InvariantCulture, " {0}:{1}", p[0] * (factor ?? 1), p[1]))));
             }
 
-            var details = new XElement("ConversionDetails",
-                                       new XAttribute("DataFile", args[0]),
-                                       new XAttribute("Calibrate", calibrate),
-                                       new XAttribute("IntensityCutoff", intensityCutoff),
-                                       new XAttribute("MzWindow", mzWindow),
-                                       new XAttribute("CalibrationMz1", calibrationMz1),
-                                       new XAttribute("CalibrationMz2", calibrationMz2),
-                                       new XAttribute("CalibrationCharge1", calibrationCharge1),
-                                       new XAttribute("CalibrationCharge2", calibrationCharge2),
-                                       new XAttribute("ScansRead", scans.Count),
-                                       new XAttribute("ScansCorrected", corrected));
+            var details = new XElement(
+                "ConversionDetails",
+                new XAttribute("DataFile", args[0]),
+                new XAttribute("Calibrate", calibrate),
+                new XAttribute("IntensityCutoff", intensityCutoff),
+                new XAttribute("MzWindow", mzWindow),
+                new XAttribute("CalibrationMz1", calibrationMz1),
+                new XAttribute("CalibrationMz2", calibrationMz2),
+                new XAttribute("CalibrationCharge1", calibrationCharge1),
+                new XAttribute("CalibrationCharge2", calibrationCharge2),
+                new XAttribute("ScansRead", scans.Count),
+                new XAttribute("ScansCorrected", corrected));
             Console.WriteLine(details.ToString(SaveOptions.DisableFormatting));
             scans.ForEach(Console.WriteLine);
             return 0;
@@ -69,9 +65,7 @@ namespace BrukerFolderReaderService
         // The most intense peak near the calibrant, at or above the cutoff, gives the factor calibrant/observed.
         private static double? LockMassFactor(List<double[]> peaks, double calibrantMz, double mzWindow, double intensityCutoff)
         {
-            var peak = peaks.Where(p => Math.Abs(p[0] - calibrantMz) <= mzWindow && p[1] >= intensityCutoff)
-                            .OrderByDescending(p => p[1])
-                            .FirstOrDefault();
+            var peak = peaks.Where(p => Math.Abs(p[0] - calibrantMz) <= mzWindow && p[1] >= intensityCutoff).OrderByDescending(p => p[1]).FirstOrDefault();
             return peak == null ? (double?)null : calibrantMz / peak[0];
         }
     }

@@ -23,15 +23,13 @@ namespace WcfRawDataReaderClient
                 throw new FileNotFoundException("Cannot find the reading service", servicePath.FullName);
             }
 
-            var arguments = string.Format("\"{0}\" {1}", dataFile, Convert.ToBase64String(parameters));
-            var onMono = Type.GetType("Mono.Runtime") != null;
-            process = Process.Start(new ProcessStartInfo(onMono ? "mono" : servicePath.FullName,
-                                                         onMono ? "\"" + servicePath.FullName + "\" " + arguments : arguments)
-                                    {
-                                        UseShellExecute = false,
-                                        RedirectStandardOutput = true,
-                                        RedirectStandardError = true
-                                    });
+            // Mono starts a managed executable through the runtime by itself.
+            process = Process.Start(new ProcessStartInfo(servicePath.FullName, string.Format("\"{0}\" {1}", dataFile, Convert.ToBase64String(parameters)))
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true
+            });
 
             // The service writes the conversion details first; no line means it refused the request.
             var details = process.StandardOutput.ReadLine();
