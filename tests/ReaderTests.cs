@@ -14,6 +14,13 @@ namespace BrukerFolderReaderClient.Tests
         // The tag of the default settings once Calibrate is checked.
         private static readonly string Tag = new MzCalibrationParameters { Calibrate = true, CalibrationCharge1 = 1, CalibrationCharge2 = 1 }.ImportTag();
 
+        public ReaderTests()
+        {
+            // Mono's Reset passes over settings not read yet.
+            GC.KeepAlive(Settings.Default.StartingFolder);
+            Settings.Default.Reset();
+        }
+
         private static string Folder(params string[] files)
         {
             var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
@@ -57,7 +64,6 @@ namespace BrukerFolderReaderClient.Tests
         [Fact]
         public void LcmsImportGivesOneImportPerSampleAndSavesOnlyOnFinish()
         {
-            Settings.Default.Reset();
             var folder = Folder("A.d/x.baf", "B.D/y.yep", "notes/z.baf");
             Assert.Equal(new[] { "A.d" + Tag, "B.D" + Tag }, Import(new LcmsReaderApi().OpenFiles, "Finish", folder));
             Assert.True(Settings.Default.PerformCalibration);
@@ -74,7 +80,6 @@ namespace BrukerFolderReaderClient.Tests
         [Fact]
         public void MetabolomicsImportKeepsItsOwnSettings()
         {
-            Settings.Default.Reset();
             Settings.Default.MetStartingFolder = Folder("M.d/x.baf");
             Settings.Default.Save();
             Assert.Equal(new[] { "M.d" + Tag }, Import(new MetabolomicsReaderApi().OpenFiles, "Finish"));
