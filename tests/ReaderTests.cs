@@ -52,7 +52,11 @@ namespace BrukerFolderReaderClient.Tests
                 }
 
                 Application.Idle -= idle;
-                All(wizard).OfType<TextBox>().Single().Text = folder ?? All(wizard).OfType<TextBox>().Single().Text;
+                if (folder != null)
+                {
+                    All(wizard).OfType<TextBox>().Single().Text = folder;
+                }
+
                 All(wizard).OfType<Button>().Single(b => b.Text == "Next >").PerformClick();
                 All(wizard).OfType<CheckBox>().Single().Checked = true;
                 All(wizard).OfType<Button>().Single(b => b.Text == button).PerformClick();
