@@ -26,7 +26,7 @@ namespace BrukerFolderReaderClient
             var writer = new BinaryWriter(memoryStream);
             // The leading version number lets a reader detect this field layout; changing the
             // order or types of the fields below needs a new version.
-            writer.Write((int) 1); // Version number
+            writer.Write(1); // Version number
             writer.Write(Calibrate);
             writer.Write(IntensityCutoff);
             writer.Write(MzWindow);
