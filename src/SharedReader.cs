@@ -104,14 +104,14 @@ namespace BrukerFolderReaderClient
         {
             try
             {
-                var dllFiles = BrukerFolderSelector.DataFiles(new DirectoryInfo(fileName)).ToList();
+                var dataFiles = BrukerFolderSelector.DataFiles(new DirectoryInfo(fileName)).ToList();
                 // Sorted by name, ignoring case, so the stream order is the same on every call.
-                dllFiles.Sort((f1, f2) => StringComparer.OrdinalIgnoreCase.Compare(f1.Name, f2.Name));
+                dataFiles.Sort((f1, f2) => StringComparer.OrdinalIgnoreCase.Compare(f1.Name, f2.Name));
 
                 // Streams open lazily during enumeration, so errors from opening files surface
                 // later and are not translated by the catch blocks below; the caller owns and must
                 // dispose each stream.
-                return dllFiles.Select(f => f.Open(FileMode.Open, FileAccess.Read, FileShare.Read)).Cast<Stream>();
+                return dataFiles.Select(f => f.Open(FileMode.Open, FileAccess.Read, FileShare.Read)).Cast<Stream>();
             }
             catch (ArgumentException e)
             {
