@@ -111,7 +111,7 @@ namespace BrukerFolderReaderClient
                 // Streams open lazily during enumeration, so errors from opening files surface
                 // later and are not translated by the catch blocks below; the caller owns and must
                 // dispose each stream.
-                return dataFiles.Select(f => f.Open(FileMode.Open, FileAccess.Read, FileShare.Read)).Cast<Stream>();
+                return dataFiles.Select(f => f.Open(FileMode.Open, FileAccess.Read, FileShare.Read));
             }
             catch (ArgumentException e)
             {
