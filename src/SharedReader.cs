@@ -92,11 +92,10 @@ namespace BrukerFolderReaderClient
         {
             get
             {
-                var currentExecutable = Assembly.GetExecutingAssembly();
-                var startupPath = Path.GetDirectoryName(currentExecutable.Location);
+                var assemblyFolder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                 // The service folder is resolved relative to this assembly's own directory, not
                 // the host's working directory.
-                return new FileInfo(Path.Combine(startupPath, Path.Combine(ServiceFolder, serviceExecutable)));
+                return new FileInfo(Path.Combine(assemblyFolder, Path.Combine(ServiceFolder, serviceExecutable)));
             }
         }
 
