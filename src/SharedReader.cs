@@ -45,10 +45,10 @@ namespace BrukerFolderReaderClient
 
             var wizard = new ImportWizard { Text = "Import Bruker Daltonics data" };
             var folderSelector = new BrukerFolderSelector(importParameters, StartingFolderPath);
-            var massRangePage = new MzCalibrationPage(importParameters.CalibrationParameters);
+            var calibrationPage = new MzCalibrationPage(importParameters.CalibrationParameters);
 
             wizard.AddPage(folderSelector);
-            wizard.AddPage(massRangePage);
+            wizard.AddPage(calibrationPage);
 
             if (wizard.ShowDialog(parent) == DialogResult.OK)
             {
