@@ -1,4 +1,4 @@
-// Does the LC-MS analysis host's part: loads the plug-in through MEF and runs its jobs on what the wizard imports.
+// Does the LC-MS analysis host's part: loads the plug-in through MEF and reads each sample that its wizard imports.
 namespace HostExample
 {
     using System;
